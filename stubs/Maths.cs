@@ -16,6 +16,12 @@ namespace UnityEngine
         public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 
+        internal float this[int axis]
+        {
+            get { return axis == 0 ? x : axis == 1 ? y : z; }
+            set { if (axis == 0) x = value; else if (axis == 1) y = value; else z = value; }
+        }
+
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public Vector3 normalized

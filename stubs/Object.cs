@@ -102,6 +102,11 @@ namespace UnityEngine
             MonoBehaviour m = c as MonoBehaviour;
             if (m != null)
             {
+                // As a scene holds them: public arrays start empty, not null.
+                foreach (System.Reflection.FieldInfo f in typeof(T).GetFields())
+                {
+                    if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                }
                 Host.pending.Add(m);
                 if (Host.inFrame) Host.Wake(new[] { m });
             }
