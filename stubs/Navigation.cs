@@ -1,11 +1,19 @@
 // Stand-in for the Unity engine (navigation) and for LocalNavMeshBuilder, the nav area component that
-// LevelGenerator adds: only the members that the scripts in src/ call.
+// LevelGenerator adds: only the members that the scripts in src/ call. The walkable ground is the box of
+// each LocalNavMeshBuilder; agents walk straight.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class LocalNavMeshBuilder : MonoBehaviour
 {
     /// <summary>The walkable box, centred on this transform.</summary>
     public Vector3 m_Size = new Vector3(80, 20, 80);
+
+    internal bool Holds(Vector3 point)
+    {
+        Vector3 d = point - transform.position;
+        return Mathf.Abs(d.x) <= m_Size.x / 2 && Mathf.Abs(d.y) <= m_Size.y / 2 && Mathf.Abs(d.z) <= m_Size.z / 2;
+    }
 }
 
 namespace UnityEngine.AI
@@ -21,9 +29,31 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
+        static List<LocalNavMeshBuilder> Areas()
+        {
+            List<LocalNavMeshBuilder> areas = new List<LocalNavMeshBuilder>();
+            foreach (GameObject go in Host.objects)
+            {
+                LocalNavMeshBuilder area = go.GetComponent<LocalNavMeshBuilder>();
+                if (area != null && area.enabled && go.live) areas.Add(area);
+            }
+            return areas;
+        }
+
+        internal static bool OnNavMesh(Vector3 point) { return Areas().Exists(a => a.Holds(point)); }
+
+        /// <summary>Complete when one box holds both ends, partial when a box holds only the start,
+        /// invalid when none does.</summary>
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
-            return false;
+            path.status = NavMeshPathStatus.PathInvalid;
+            foreach (LocalNavMeshBuilder area in Areas())
+            {
+                if (!area.Holds(sourcePosition)) continue;
+                path.status = area.Holds(targetPosition) ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathPartial;
+                if (path.status == NavMeshPathStatus.PathComplete) break;
+            }
+            return path.status != NavMeshPathStatus.PathInvalid;
         }
     }
 
@@ -32,12 +62,52 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float stoppingDistance;
         public bool isStopped;
-        public Vector3 destination;
-        public float remainingDistance { get { return 0; } }
-        public bool isOnNavMesh { get { return false; } }
+        Vector3 m_Destination;
+        bool hasDestination, halted;
+
+        public Vector3 destination
+        {
+            get { return m_Destination; }
+            set
+            {
+                m_Destination = value;
+                hasDestination = true;
+                halted = false;
+            }
+        }
+
+        /// <summary>The straight distance to the destination; 0 before one is set.</summary>
+        public float remainingDistance
+        {
+            get
+            {
+                if (!hasDestination) return 0;
+                float d = Vector3.Distance(transform.position, m_Destination);
+                return halted ? Mathf.Min(d, stoppingDistance) : d;
+            }
+        }
+
+        public bool isOnNavMesh { get { return NavMesh.OnNavMesh(transform.position); } }
 
         public void Stop() { isStopped = true; }
         public void Resume() { isStopped = false; }
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) { return false; }
+
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
+        {
+            return NavMesh.CalculatePath(transform.position, targetPosition, NavMesh.AllAreas, path);
+        }
+
+        /// <summary>Walks straight toward the destination, facing where it walks, and halts
+        /// stoppingDistance short of it.</summary>
+        internal override void EngineUpdate()
+        {
+            if (!enabled || isStopped || !hasDestination || !isOnNavMesh) return;
+            Vector3 way = m_Destination - transform.position;
+            float left = way.magnitude - stoppingDistance, step = speed * Time.deltaTime;
+            halted = left <= step;
+            if (left > 0) transform.position += way.normalized * Mathf.Min(left, step);
+            Vector3 flat = new Vector3(way.x, 0, way.z);
+            if (left > 0 && flat.magnitude > 1e-3f) transform.rotation = Quaternion.LookRotation(flat);
+        }
     }
 }

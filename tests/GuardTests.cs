@@ -32,3 +32,57 @@ public class GuardTests : SceneTest
         Assert.Equal(100 - guard.dmg_Bullet, guard.hitPoints);
     }
 }
+
+public class GuardPatrolTests : SceneTest
+{
+    static GameObject Point(string name, Vector3 position)
+    {
+        GameObject point = Spawn(name, position);
+        point.tag = "PatrolPoint";
+        point.AddComponent<PatrolPoint>();
+        return point;
+    }
+
+    static CharacterAIGuard PatrollingGuard()
+    {
+        Spawn("NavArea", Vector3.zero).AddComponent<LocalNavMeshBuilder>().m_Size = new Vector3(40, 10, 40);
+        LightMeterObject();
+        Player(new Vector3(0, 0, -60));
+        CharacterAIGuard guard = Guard(Vector3.zero);
+        guard.doesPatrol = true;
+        guard.waitAtPatrolPoints = false;
+        return guard;
+    }
+
+    [Fact]
+    public void CustomRouteFollowsNextWaypointLinks()
+    {
+        CharacterAIGuard guard = PatrollingGuard();
+        GameObject first = Point("P1", Vector3.zero), second = Point("P2", new Vector3(10, 0, 0)), third = Point("P3", new Vector3(10, 0, 10));
+        first.GetComponent<PatrolPoint>().nextWaypoint = second;
+        second.GetComponent<PatrolPoint>().nextWaypoint = third;
+        third.GetComponent<PatrolPoint>().nextWaypoint = first;
+        guard.nextWaypoint = first;
+
+        for (int i = 0; i < 600 && guard.nextWaypoint != third; i++) Host.Step(1f / 60);
+
+        Assert.Equal(third, guard.nextWaypoint);
+        Assert.True(Vector3.Distance(guard.transform.position, second.transform.position) < 3);
+        float toThird = Vector3.Distance(guard.transform.position, third.transform.position);
+        Host.Run(1.5f);
+        Assert.True(Vector3.Distance(guard.transform.position, third.transform.position) < toThird - 1);
+    }
+
+    [Fact]
+    public void GatheredPointOutsideTheNavAreaIsDropped()
+    {
+        CharacterAIGuard guard = PatrollingGuard();
+        guard.customPatrolRoute = false;
+        GameObject near = Point("Near", Vector3.zero), far = Point("Far", new Vector3(90, 0, 0));
+
+        Host.Run(5);
+
+        Assert.Contains(near, guard.myPatrolPoints);
+        Assert.DoesNotContain(far, guard.myPatrolPoints);
+    }
+}

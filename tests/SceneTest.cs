@@ -53,6 +53,40 @@ public abstract class SceneTest : System.IDisposable
         return go;
     }
 
+    /// <summary>A placeholder room or wall prefab: a plain object with a collider, its pivot at a corner.</summary>
+    protected static GameObject[] Piece(string name)
+    {
+        GameObject go = new GameObject(name);
+        BoxCollider floor = go.AddComponent<BoxCollider>();
+        floor.size = new Vector3(16, 0.2f, 16);
+        floor.center = new Vector3(8, 0, 8);
+        Host.MarkPrefab(go);
+        return new[] { go };
+    }
+
+    /// <summary>A GameManager at the difficulty and a LevelGenerator with placeholder prefabs.</summary>
+    protected static LevelGenerator Tower(int difficulty, int seed)
+    {
+        GameManager gm = Spawn("GameManager", Vector3.zero).AddComponent<GameManager>();
+        gm.difficultyLevel_Current = difficulty;
+        LevelGenerator generator = Spawn("LevelGenerator", Vector3.zero).AddComponent<LevelGenerator>();
+        generator.gm = gm;
+        generator.seed = seed;
+        generator.rooms_Starter = Piece("Room_Starter");
+        generator.rooms_Normal = Piece("Room_Normal");
+        generator.rooms_JoinedBelow = Piece("Room_JoinedBelow");
+        generator.goalRooms = Piece("Room_Goal");
+        generator.walls_North = Piece("Wall_North");
+        generator.walls_South = Piece("Wall_South");
+        generator.walls_West = Piece("Wall_West");
+        generator.walls_East = Piece("Wall_East");
+        generator.walls_Fences_North = Piece("Fence_North");
+        generator.walls_Fences_South = Piece("Fence_South");
+        generator.walls_Fences_West = Piece("Fence_West");
+        generator.walls_Fences_East = Piece("Fence_East");
+        return generator;
+    }
+
     /// <summary>"LightMeter", which the enemies read; its render texture is black until a test lights it.</summary>
     protected static LightMeter LightMeterObject()
     {
