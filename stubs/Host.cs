@@ -97,6 +97,8 @@ namespace UnityEngine
             Input.NextFrame();
             Input.NextFrame();
             Physics.Clear();
+            RenderSettings.Reset();
+            RenderTexture.active = null;
         }
 
         static List<MonoBehaviour> Scripts()

@@ -42,7 +42,7 @@ public abstract class SceneTest : System.IDisposable
 
     protected static AudioClip[] Clips()
     {
-        return new[] { new AudioClip() };
+        return new[] { new AudioClip("Clip", 1) };
     }
 
     /// <summary>A static box collider, such as a floor or a wall.</summary>
@@ -91,7 +91,7 @@ public abstract class SceneTest : System.IDisposable
     protected static LightMeter LightMeterObject()
     {
         LightMeter meter = Spawn("LightMeter", new Vector3(0, -100, 0)).AddComponent<LightMeter>();
-        meter.renderTex = new RenderTexture();
+        meter.renderTex = new RenderTexture(2, 2, 24);
         return meter;
     }
 
