@@ -164,11 +164,15 @@ public class AI_Flyer : MonoBehaviour {
 
         //Invokes the Idle noises at a randomised time, and then loops at a random time thereafter
         InvokeRepeating("PlayIdleSounds", UnityEngine.Random.Range(5, 10), UnityEngine.Random.Range(9, 16));
+
+        GatherNewWaypoints();
     }
 
     void Update() {
         //Sync our audio playback to the timescale
         audSrc.pitch = Time.timeScale;
+
+        Hover();
 
         //If I am patrolling, head towards next waypoint if I have one OR create a new waypoint
         if (doesPatrol)  {
@@ -290,6 +294,7 @@ public class AI_Flyer : MonoBehaviour {
         // These run even when dead or paused, so volume fading and the search timer carry on
         // during attack and hit pauses.
         UpdateMoveSpeedNow();
+        CheckForDeathByLowHealth();
         UpdateSoundVolHack();
 
         //Monster perception wears off over time, the culminating player perceived amount (detection level) times this wearing down timer with stop it being detected

@@ -27,6 +27,7 @@ public class ActivateSensor : MonoBehaviour
             if (!activated)
             {
                 activated = true;
+                PlaySounds();
             }
 
             // Runs on every torch entry, not just the first.

@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+public class FlyerTests : SceneTest
+{
+    static AI_Flyer Flyer(Vector3 position)
+    {
+        LightMeterObject();
+        Player(new Vector3(0, 1, -70));
+        Block("Floor", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200));
+        GameObject go = Spawn("Flyer", position);
+        go.AddComponent<SphereCollider>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<Animator>();
+        go.AddComponent<AudioSource>();
+        AI_Flyer flyer = go.AddComponent<AI_Flyer>();
+        flyer.idle = Clips();
+        flyer.sight = Clips();
+        flyer.giveUpSearch = Clips();
+        flyer.hurt = Clips();
+        flyer.rangedAttackTaunt = Clips();
+        flyer.patrolGrunt = Clips();
+        flyer.ragdollObject = Prefab("Ragdoll");
+        flyer.waitAtPatrolPoints = false;
+        return flyer;
+    }
+
+    /// <summary>Runs until the flyer heads for a waypoint other than the given one (at most 60 s).</summary>
+    static Vector3 WaypointOtherThan(AI_Flyer flyer, Vector3 other)
+    {
+        for (int i = 0; i < 3600 && (flyer.nextWaypointPos == other || flyer.nextWaypointPos == Vector3.zero); i++) Host.Step(1f / 60);
+        return flyer.nextWaypointPos;
+    }
+
+    [Fact]
+    public void PatrollingFlyerReachesAWaypointAndTakesANewOne()
+    {
+        AI_Flyer flyer = Flyer(new Vector3(0, 3, 0));
+        flyer.doesPatrol = true;
+        flyer.waypointScanRange = 4;
+
+        Vector3 first = WaypointOtherThan(flyer, Vector3.zero);
+        Vector3 second = WaypointOtherThan(flyer, first);
+
+        Assert.NotEqual(Vector3.zero, second);
+        Assert.NotEqual(first, second);
+    }
+
+    [Fact]
+    public void FlyerHoversClearOfTheFloor()
+    {
+        AI_Flyer flyer = Flyer(new Vector3(0, 3, 0));
+
+        Host.Run(5);
+
+        Assert.InRange(flyer.transform.position.y, 1.5f, 4);
+    }
+
+    [Fact]
+    public void KamikazeExplosionKillsTheFlyerIntoARagdoll()
+    {
+        AI_Flyer flyer = Flyer(new Vector3(0, 3, 0));
+        GameObject blast = new GameObject("KamikazeExplosion");
+        blast.AddComponent<SphereCollider>().radius = 2;
+        Host.MarkPrefab(blast);
+        Host.Step(1f / 60);
+
+        Object.Instantiate(blast, flyer.transform.position, Quaternion.identity);
+        Host.Run(0.2f);
+
+        Assert.True(flyer == null);
+        Assert.NotNull(GameObject.Find("Ragdoll(Clone)"));
+    }
+}
