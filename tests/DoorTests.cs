@@ -6,7 +6,7 @@ public class DoorTests : SceneTest
     [Fact]
     public void AutomaticDoorOpensWhenThePlayerComesNearAndPlaysItsSound()
     {
-        GameObject player = Player(new Vector3(0, 0, -10));
+        GameObject player = ExampleScene.Player(new Vector3(0, 0, -10));
         GameObject door = Spawn("Door", Vector3.zero);
         door.transform.eulerAngles = new Vector3(0, 180, 0);
         Door_Script script = door.AddComponent<Door_Script>();

@@ -5,8 +5,8 @@ public class FlyerTests : SceneTest
 {
     static AI_Flyer Flyer(Vector3 position)
     {
-        LightMeterObject();
-        Player(new Vector3(0, 1, -70));
+        ExampleScene.LightMeterObject(0);
+        ExampleScene.Player(new Vector3(0, 1, -70));
         Block("Floor", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200));
         GameObject go = Spawn("Flyer", position);
         go.AddComponent<SphereCollider>();
@@ -14,13 +14,13 @@ public class FlyerTests : SceneTest
         go.AddComponent<Animator>();
         go.AddComponent<AudioSource>();
         AI_Flyer flyer = go.AddComponent<AI_Flyer>();
-        flyer.idle = Clips();
-        flyer.sight = Clips();
-        flyer.giveUpSearch = Clips();
-        flyer.hurt = Clips();
-        flyer.rangedAttackTaunt = Clips();
-        flyer.patrolGrunt = Clips();
-        flyer.ragdollObject = Prefab("Ragdoll");
+        flyer.idle = ExampleScene.Clips();
+        flyer.sight = ExampleScene.Clips();
+        flyer.giveUpSearch = ExampleScene.Clips();
+        flyer.hurt = ExampleScene.Clips();
+        flyer.rangedAttackTaunt = ExampleScene.Clips();
+        flyer.patrolGrunt = ExampleScene.Clips();
+        flyer.ragdollObject = ExampleScene.Placeholder("Ragdoll");
         flyer.waitAtPatrolPoints = false;
         return flyer;
     }

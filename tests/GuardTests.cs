@@ -15,16 +15,16 @@ public class GuardTests : SceneTest
         BulletBehaviour bullet = go.AddComponent<BulletBehaviour>();
         bullet.audSrc_LaunchSound = go.AddComponent<AudioSource>();
         bullet.rb = rb;
-        bullet.ricochet = Prefab("Ricochet");
+        bullet.ricochet = ExampleScene.Placeholder("Ricochet");
         return bullet;
     }
 
     [Fact]
     public void HarmfulBulletLowersHitPointsByBulletDamage()
     {
-        LightMeterObject();
-        Player(new Vector3(0, 0, -60));
-        CharacterAIGuard guard = Guard(Vector3.zero);
+        ExampleScene.LightMeterObject(0);
+        ExampleScene.Player(new Vector3(0, 0, -60));
+        CharacterAIGuard guard = ExampleScene.Guard(Vector3.zero);
         Bullet(new Vector3(0, 1, -4), new Vector3(0, 0, 20));
 
         Host.Run(0.5f);
@@ -35,20 +35,12 @@ public class GuardTests : SceneTest
 
 public class GuardPatrolTests : SceneTest
 {
-    static GameObject Point(string name, Vector3 position)
-    {
-        GameObject point = Spawn(name, position);
-        point.tag = "PatrolPoint";
-        point.AddComponent<PatrolPoint>();
-        return point;
-    }
-
     static CharacterAIGuard PatrollingGuard()
     {
         Spawn("NavArea", Vector3.zero).AddComponent<LocalNavMeshBuilder>().m_Size = new Vector3(40, 10, 40);
-        LightMeterObject();
-        Player(new Vector3(0, 0, -60));
-        CharacterAIGuard guard = Guard(Vector3.zero);
+        ExampleScene.LightMeterObject(0);
+        ExampleScene.Player(new Vector3(0, 0, -60));
+        CharacterAIGuard guard = ExampleScene.Guard(Vector3.zero);
         guard.doesPatrol = true;
         guard.waitAtPatrolPoints = false;
         return guard;
@@ -58,11 +50,9 @@ public class GuardPatrolTests : SceneTest
     public void CustomRouteFollowsNextWaypointLinks()
     {
         CharacterAIGuard guard = PatrollingGuard();
-        GameObject first = Point("P1", Vector3.zero), second = Point("P2", new Vector3(10, 0, 0)), third = Point("P3", new Vector3(10, 0, 10));
-        first.GetComponent<PatrolPoint>().nextWaypoint = second;
-        second.GetComponent<PatrolPoint>().nextWaypoint = third;
-        third.GetComponent<PatrolPoint>().nextWaypoint = first;
-        guard.nextWaypoint = first;
+        GameObject[] route = ExampleScene.Route(Vector3.zero, new Vector3(10, 0, 0), new Vector3(10, 0, 10));
+        GameObject second = route[1], third = route[2];
+        guard.nextWaypoint = route[0];
 
         for (int i = 0; i < 600 && guard.nextWaypoint != third; i++) Host.Step(1f / 60);
 
@@ -78,7 +68,8 @@ public class GuardPatrolTests : SceneTest
     {
         CharacterAIGuard guard = PatrollingGuard();
         guard.customPatrolRoute = false;
-        GameObject near = Point("Near", Vector3.zero), far = Point("Far", new Vector3(90, 0, 0));
+        GameObject[] points = ExampleScene.Route(Vector3.zero, new Vector3(90, 0, 0));
+        GameObject near = points[0], far = points[1];
 
         Host.Run(5);
 

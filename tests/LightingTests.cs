@@ -13,7 +13,7 @@ public class LightingTests : SceneTest
     [Fact]
     public void LightMeterSumsItsPixelTimesTheMultiplier()
     {
-        LightMeter meter = LightMeterObject();
+        LightMeter meter = ExampleScene.LightMeterObject(0);
         meter.renderTex = Filled(2, new Color(0.1f, 0.2f, 0.3f));
         meter.LightIntensityMultiplier = 2;
 

@@ -58,9 +58,9 @@ public class ProjectileTests : SceneTest
     {
         GameObject barrel = Block("Barrel", Vector3.zero, new Vector3(1, 2, 1));
         explosive boom = barrel.AddComponent<explosive>();
-        boom.spawnobject = Prefab("Wreck").transform;
-        boom.explosion = Prefab("Explosion");
-        boom.explosion_muz = Prefab("MuzzleExplosion");
+        boom.spawnobject = ExampleScene.Placeholder("Wreck").transform;
+        boom.explosion = ExampleScene.Placeholder("Explosion");
+        boom.explosion_muz = ExampleScene.Placeholder("MuzzleExplosion");
         Rigidbody crate = Spawn("Crate", new Vector3(2, 0, 0)).AddComponent<Rigidbody>();
         crate.useGravity = false;
         crate.gameObject.AddComponent<BoxCollider>();

@@ -13,7 +13,7 @@ public class SensorTests : SceneTest
         GameObject hidden = Spawn("Hidden", Vector3.zero);
         hidden.SetActive(false);
         script.activateableObjects = new[] { hidden };
-        script.audioClips = Clips();
+        script.audioClips = ExampleScene.Clips();
         GameObject torch = Spawn("Torch_Player", new Vector3(-4, 0, 0));
         torch.AddComponent<SphereCollider>().radius = 0.2f;
         Rigidbody rb = torch.AddComponent<Rigidbody>();

@@ -7,7 +7,7 @@ public class TowerTests : SceneTest
     [Fact]
     public void NavAreaHoldsTheStarterRoomAndTheTopFloor()
     {
-        LevelGenerator generator = Tower(0, 12);
+        LevelGenerator generator = ExampleScene.Tower(0, 12);
 
         Host.Step(1f / 60);
 
