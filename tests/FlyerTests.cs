@@ -3,10 +3,11 @@ using Xunit;
 
 public class FlyerTests : SceneTest
 {
-    static AI_Flyer Flyer(Vector3 position)
+    static AI_Flyer Flyer(Vector3 position, float light = 0)
     {
-        ExampleScene.LightMeterObject(0);
-        ExampleScene.Player(new Vector3(0, 1, -70));
+        ExampleScene.LightMeterObject(light);
+        // Larger than the body here, so that the flyer's line of sight meets it first.
+        ExampleScene.Player(new Vector3(0, 1, -40)).GetComponentInChildren<SphereCollider>().radius = 1.2f;
         Block("Floor", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200));
         GameObject go = Spawn("Flyer", position);
         go.AddComponent<SphereCollider>();
@@ -70,5 +71,36 @@ public class FlyerTests : SceneTest
 
         Assert.True(flyer == null);
         Assert.NotNull(GameObject.Find("Ragdoll(Clone)"));
+    }
+
+    [Fact]
+    public void FlyerChasesASeenPlayerAndFiresAtIt()
+    {
+        AI_Flyer flyer = Flyer(new Vector3(0, 3, 0), 0.5f);
+        flyer.transform.eulerAngles = new Vector3(0, 180, 0);
+        GameObject.Find("PlayerCharacter").transform.position = new Vector3(0, 1, -15);
+        flyer.hasRangedAttack = true;
+        flyer.projectile = ExampleScene.Placeholder("Projectile");
+
+        Host.Run(4);
+
+        Assert.True(flyer.isChasingPlayer);
+        Assert.NotNull(GameObject.Find("Projectile(Clone)"));
+    }
+
+    [Fact]
+    public void ExplosionAndHarmfulBulletHurtTheFlyer()
+    {
+        AI_Flyer flyer = Flyer(new Vector3(0, 3, 0));
+        GameObject blast = ExampleScene.Placeholder("Explosion");
+        blast.GetComponent<SphereCollider>().isTrigger = false;
+        Host.Step(1f / 60);
+
+        Object.Instantiate(blast, flyer.transform.position, Quaternion.identity);
+        Bullet("Bullet", flyer.transform.position + new Vector3(0, 0, -3), new Vector3(0, 0, 20));
+        Host.Run(0.3f);
+
+        Assert.Equal(100 - flyer.dmg_Explosion - flyer.dmg_Bullet, flyer.hitPoints);
+        Assert.True(flyer.isChasingPlayer);
     }
 }

@@ -23,12 +23,16 @@ public class LightingTests : SceneTest
     }
 
     [Fact]
-    public void DayNightSetsSkyboxExposureOnlyAfterUpdateFrequency()
+    public void DayNightTurnsTheWorldAndSetsSkyboxExposureOnlyAfterUpdateFrequency()
     {
         DayNightCycleController cycle = Spawn("DayNight", Vector3.zero).AddComponent<DayNightCycleController>();
         cycle.renderTex = Filled(32, new Color(0.4f, 0.4f, 0.4f));
+        cycle.rotateSolarSystem = true;
+        cycle.centreOfWorld = Spawn("Sun", Vector3.zero);
+        cycle.rotSpeedY = 0.5f;
 
         Host.Run(0.25f);
+        Assert.Equal(0.5f * 15, cycle.centreOfWorld.transform.eulerAngles.y, 3);
         Assert.Equal(0, RenderSettings.skybox.GetFloat("_Exposure"));
         Host.Run(0.1f);
         // offset 0.5 + sun 0.4 + two lower samples 0.4 each + the last sample 0.4 / 4

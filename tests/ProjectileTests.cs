@@ -77,4 +77,78 @@ public class ProjectileTests : SceneTest
         Assert.Equal(3, GameObject.Find("MuzzleExplosion(Clone)").transform.localScale.x);
         Assert.True(crate.velocity.x > 0);
     }
+
+    [Fact]
+    public void BoltWhooshesUntilItSlowsAndAnUnhitBoltGoesAfterTwentyOneSeconds()
+    {
+        BoltBehaviour bolt = Bolt(Vector3.zero, 10);
+        bolt.audio_Whoosh = new AudioClip("Whoosh", 30);
+        bolt.arrowComeToStopSpeed = 5;
+
+        Host.Run(0.5f);
+        Assert.True(bolt.audSrc_Whoosh.isPlaying);
+        Assert.True(bolt.launchParticles != null);
+        bolt.rb.velocity = new Vector3(1, 0, 0);
+        Host.Step(1f / 60);
+        Assert.False(bolt.audSrc_Whoosh.isPlaying);
+        Assert.True(bolt.launchParticles == null);
+        Host.Run(20.3f);
+        Assert.True(bolt.destroySelfParent != null);
+        Host.Run(0.3f);
+        Assert.True(bolt.destroySelfParent == null);
+    }
+
+    [Fact]
+    public void BulletIsHarmfulUntilItsTrailLifespanAndSilencedAfterItsSoundsLifespan()
+    {
+        BulletBehaviour bullet = Bullet("Bullet", Vector3.zero, new Vector3(0, 0, 5));
+
+        Host.Run(1.9f);
+        Assert.True(bullet.isHarmful);
+        Host.Run(0.2f);
+        Assert.False(bullet.isHarmful);
+        Assert.False(bullet.GetComponent<TrailRenderer>().enabled);
+        Assert.False(bullet.particleTrail.enableEmission);
+        Assert.True(bullet.audSrc.enabled);
+        Host.Run(2);
+        Assert.False(bullet.audSrc.enabled);
+    }
+
+    [Fact]
+    public void OnlyTheBulletsFirstCollisionSpawnsARicochetAndEndsItsHarm()
+    {
+        Block("Wall", new Vector3(0, 1, 3), new Vector3(4, 4, 1));
+        Block("Floor", new Vector3(0, -0.5f, 0), new Vector3(20, 1, 20));
+        BulletBehaviour bullet = Bullet("Bullet", new Vector3(0, 0.3f, 0), new Vector3(0, 0, 20));
+        bullet.ricochet.tag = "Ricochet";
+        bullet.bulletHit_Hard = ExampleScene.Clips();
+
+        Host.Run(0.2f);
+        Assert.True(bullet.hasRicocheted);
+        Assert.True(bullet.rb.useGravity);
+        Assert.True(bullet.audSrc.isPlaying);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Ricochet"));
+        Host.Run(0.2f);
+        Assert.False(bullet.isHarmful);
+        Host.Run(0.5f);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Ricochet"));
+        Host.Run(0.5f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Ricochet"));
+    }
+
+    [Fact]
+    public void ExplosionSwitchesItsColliderOffAfterPointThreeSecondsOfGameTime()
+    {
+        GameObject go = Spawn("Explosion", Vector3.zero);
+        SphereCollider sphere = go.AddComponent<SphereCollider>();
+        AudioSource audio = go.AddComponent<AudioSource>();
+        go.AddComponent<Explosion>();
+        Time.timeScale = 0.5f;
+
+        Host.Run(0.5f);
+        Assert.True(sphere.enabled);
+        Assert.Equal(0.5f, audio.pitch);
+        Host.Run(0.2f);
+        Assert.False(sphere.enabled);
+    }
 }

@@ -36,4 +36,27 @@ public abstract class SceneTest : System.IDisposable
         go.AddComponent<BoxCollider>().size = size;
         return go;
     }
+
+    /// <summary>A flying bullet, named as its spawner names it.</summary>
+    protected static BulletBehaviour Bullet(string name, Vector3 position, Vector3 velocity)
+    {
+        GameObject go = Spawn(name, position);
+        go.AddComponent<SphereCollider>().radius = 0.1f;
+        Rigidbody rb = go.AddComponent<Rigidbody>();
+        rb.useGravity = false;
+        rb.velocity = velocity;
+        go.AddComponent<TrailRenderer>();
+        go.AddComponent<ParticleSystem>();
+        BulletBehaviour bullet = go.AddComponent<BulletBehaviour>();
+        bullet.audSrc_LaunchSound = go.AddComponent<AudioSource>();
+        bullet.rb = rb;
+        bullet.ricochet = ExampleScene.Placeholder("Ricochet");
+        return bullet;
+    }
+
+    /// <summary>Walkable ground: a nav area box centred on the origin.</summary>
+    protected static void NavArea(Vector3 size)
+    {
+        Spawn("NavArea", Vector3.zero).AddComponent<LocalNavMeshBuilder>().m_Size = size;
+    }
 }
