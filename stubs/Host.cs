@@ -95,7 +95,7 @@ namespace UnityEngine
             Time.timeScale = 1;
             Random.seed = Environment.TickCount;
             Input.NextFrame();
-            Input.NextFrame();
+            Input.NextFrame(); // the second turn clears the keys that the first made down
             Physics.Clear();
             RenderSettings.Reset();
             RenderTexture.active = null;
