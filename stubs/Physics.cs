@@ -206,7 +206,8 @@ namespace UnityEngine
             }).ToArray();
         }
 
-        static float Overlap(Collider a, Collider b, float skin, out int axis)
+        /// <summary>The least overlap of the two boxes, along which axis, and on which side of b a lies.</summary>
+        static float Overlap(Collider a, Collider b, float skin, out int axis, out float side)
         {
             Vector3 minA, maxA, minB, maxB;
             a.Bounds(out minA, out maxA);
@@ -222,6 +223,7 @@ namespace UnityEngine
                     axis = i;
                 }
             }
+            side = minA[axis] + maxA[axis] < minB[axis] + maxB[axis] ? -1 : 1;
             return least;
         }
 
@@ -237,13 +239,12 @@ namespace UnityEngine
                 if (rb == null || a.isTrigger) continue;
                 foreach (Collider b in all)
                 {
+                    if (b.isTrigger || b.attachedRigidbody != null) continue;
                     int axis;
-                    float depth = Overlap(a, b, 0, out axis);
-                    if (b.isTrigger || b.attachedRigidbody != null || depth <= 0) continue;
-                    Vector3 minB, maxB, minA, maxA, push = Vector3.zero, v = rb.velocity;
-                    a.Bounds(out minA, out maxA);
-                    b.Bounds(out minB, out maxB);
-                    push[axis] = minA[axis] + maxA[axis] < minB[axis] + maxB[axis] ? -depth : depth;
+                    float side, depth = Overlap(a, b, 0, out axis, out side);
+                    if (depth <= 0) continue;
+                    Vector3 push = Vector3.zero, v = rb.velocity;
+                    push[axis] = side * depth;
                     rb.transform.position += push;
                     if (v[axis] * push[axis] < 0) v[axis] = 0;
                     rb.velocity = v;
@@ -257,7 +258,8 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     int axis;
-                    if ((ra == null && rb == null) || ra == rb || a.gameObject == b.gameObject || Overlap(a, b, Skin, out axis) <= 0) continue;
+                    float side;
+                    if ((ra == null && rb == null) || ra == rb || a.gameObject == b.gameObject || Overlap(a, b, Skin, out axis, out side) <= 0) continue;
                     KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
                     now.Add(pair);
                     if (contacts.Contains(pair)) continue;

@@ -41,11 +41,6 @@ public class AnimalTests : SceneTest
         return animal;
     }
 
-    static void RunUntil(System.Func<bool> done)
-    {
-        for (int i = 0; i < 1800 && !done(); i++) Host.Step(1f / 60);
-    }
-
     /// <summary>Runs until the level jumps up in one frame; returns the jump, less that frame's fall.</summary>
     static float Refill(System.Func<float> level, float rate)
     {

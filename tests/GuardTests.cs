@@ -12,11 +12,6 @@ public class GuardTests : SceneTest
         return ExampleScene.Guard(Vector3.zero);
     }
 
-    static void RunUntil(System.Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++) Host.Step(1f / 60);
-    }
-
     [Fact]
     public void LitPlayerInViewIsChasedAndDroppedAfterTheSearchDuration()
     {

@@ -29,6 +29,12 @@ public abstract class SceneTest : System.IDisposable
         return go;
     }
 
+    /// <summary>Runs frames until done, at most 30 seconds.</summary>
+    protected static void RunUntil(System.Func<bool> done)
+    {
+        for (int i = 0; i < 1800 && !done(); i++) Host.Step(1f / 60);
+    }
+
     /// <summary>A static box collider, such as a floor or a wall.</summary>
     protected static GameObject Block(string name, Vector3 position, Vector3 size)
     {
