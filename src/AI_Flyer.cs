@@ -159,6 +159,7 @@ public class AI_Flyer : MonoBehaviour {
 
         rb = GetComponent<Rigidbody>();
         currentTransform = transform;
+        myPositionHead = transform.position;
 
         SetAINeutral();
 

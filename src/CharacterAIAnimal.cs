@@ -227,9 +227,7 @@ public class CharacterAIAnimal : MonoBehaviour {
 
 		if (haveReachedTarget) {
 			Debug.Log ("Reached FLEE point.");
-			// Unlike the other states this keeps resumeNormalAnims true, so movement animations
-			// are not suspended while waiting at the refuge.
-			resumeNormalAnims = true;
+			resumeNormalAnims = false;
 			PlayAnimCrossfade(idle);
 			Invoke("CheckForNewBehaviourState", 4f);
 			haveReachedTarget = false;

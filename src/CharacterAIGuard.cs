@@ -383,7 +383,6 @@ public class CharacterAIGuard : MonoBehaviour
                 if (path.status == NavMeshPathStatus.PathPartial)
                 {
                     myPatrolPoints.Remove(nextWaypoint);
-                    nextWaypoint = null;
                     SetNextPatrolPoint();
                 }
                 else
@@ -486,7 +485,7 @@ public class CharacterAIGuard : MonoBehaviour
             }
         }
 
-        if (nextWaypoint == null)
+        if (nextWaypoint == null && myPatrolPoints.Count > 0)
         {
             SetNextPatrolPoint();
         }

@@ -65,9 +65,9 @@ public class DayNightCycleController : MonoBehaviour
         Color bottomCentrePixel = renderTex2D.GetPixel(16, 7);
         Color bottomRightRenderPixel = renderTex2D.GetPixel(25, 8);
 
-        // With offset 0.5, multiplier 1 and all four samples at grey 0.4, this gives 0.5 + 0.4 +
-        // 0.4 + 0.4 + 0.1 = 1.8.
-        ambientLightOutputValue = skyboxExposureOffset + (lightMultiplier * ((sunPixel.r + sunPixel.g + sunPixel.b) / 3) + ((bottomLeftCornerPixel.r + bottomLeftCornerPixel.g + bottomLeftCornerPixel.b) / 3) + ((bottomCentrePixel.r + bottomCentrePixel.g + bottomCentrePixel.b) / 3) + ((bottomRightRenderPixel.r + bottomRightRenderPixel.g + bottomRightRenderPixel.b) / 3) / 4);
+        // With offset 0.5, multiplier 1 and all four samples at grey 0.4, this gives 0.5 + 1 * 0.4 =
+        // 0.9.
+        ambientLightOutputValue = skyboxExposureOffset + (lightMultiplier * (((sunPixel.r + sunPixel.g + sunPixel.b) / 3) + ((bottomLeftCornerPixel.r + bottomLeftCornerPixel.g + bottomLeftCornerPixel.b) / 3) + ((bottomCentrePixel.r + bottomCentrePixel.g + bottomCentrePixel.b) / 3) + ((bottomRightRenderPixel.r + bottomRightRenderPixel.g + bottomRightRenderPixel.b) / 3)) / 4);
         // This writes to the shared skybox material, so every camera using it is affected.
         RenderSettings.skybox.SetFloat("_Exposure", ambientLightOutputValue);
     }

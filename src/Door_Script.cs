@@ -44,17 +44,17 @@ public class Door_Script : MonoBehaviour
             {
                 // The blend factor is a share of the remaining gap per frame, about 3.3% at 60 fps
                 // with DoorSpeed 2, so the door eases in and only approaches the target.
-                transform.eulerAngles = Vector3.Slerp(transform.eulerAngles, openUpRot, Time.deltaTime * DoorSpeed);
+                transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(openUpRot), Time.deltaTime * DoorSpeed);
             }
             else
             {
-                transform.eulerAngles = Vector3.Slerp(transform.eulerAngles, openDownRot, Time.deltaTime * DoorSpeed);
+                transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(openDownRot), Time.deltaTime * DoorSpeed);
             }
         }
         else
         {
             //close the door.
-            transform.eulerAngles = Vector3.Slerp(transform.eulerAngles, defaultRot, Time.deltaTime * DoorSpeed);
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(defaultRot), Time.deltaTime * DoorSpeed);
         }
 
         if (!doorOpensAutomatically)

@@ -64,9 +64,9 @@ public class LevelGenerator : MonoBehaviour {
 			// the same tower.
 			Random.seed = seed;
 		}
-		// With a fixed size this is skipped, so chancePerSegment stays 0 and no joined rooms are
-		// ever placed.
 		if(!useFixedTowerSize){RandomiseTowerDimensions();}
+		// For example, 100 / 6 = 16 percent added per cell.
+		chancePerSegment = (100 / (floor_Rows * floor_Columns));
 
 		GenerateLevel();
 		BakeNavMesh();
@@ -98,8 +98,6 @@ public class LevelGenerator : MonoBehaviour {
 		// leftover 4 rooms are dropped. Fewer rooms than cells gives 0 floors, so nothing is
 		// built.
 		numFloorsToBuild = totalDesiredRooms / (floor_Rows * floor_Columns);
-		// For example, 100 / 6 = 16 percent added per cell.
-		chancePerSegment = (100 / (floor_Rows * floor_Columns));
 	}//END RandomiseTowerDimensions
 
 

@@ -116,6 +116,22 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
+        /// <summary>Turns a toward b by t of the shorter arc between them, t clamped.</summary>
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp(t, 0, 1);
+            float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+            if (dot < 0)
+            {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                dot = -dot;
+            }
+            double angle = Math.Acos(Mathf.Min(dot, 1)), sin = Math.Sin(angle);
+            float wa = sin < 1e-6 ? 1 - t : (float)(Math.Sin((1 - t) * angle) / sin);
+            float wb = sin < 1e-6 ? t : (float)(Math.Sin(t * angle) / sin);
+            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+        }
+
         internal static Quaternion LookRotation(Vector3 forward)
         {
             Vector3 f = forward.normalized;

@@ -91,11 +91,17 @@ public class AnimalTests : SceneTest
     public void AnimalFleesFromAPlayerWithinHearingBehindIt()
     {
         CharacterAIAnimal animal = Animal(new Vector3(0, 1, -10));
+        System.IO.TextWriter stdout = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
 
         Host.Run(0.5f);
-
         Assert.False(animal.playerInSight);
         Assert.Equal(CharacterAIAnimal.State.Flee, animal.state);
+        // Arriving at the flee point is handled once, and the next goal is picked 4 s later.
+        RunUntil(() => animal.state != CharacterAIAnimal.State.Flee);
+        System.Console.SetOut(stdout);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Reached FLEE point"));
     }
 
     [Fact]

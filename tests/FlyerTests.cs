@@ -48,6 +48,24 @@ public class FlyerTests : SceneTest
     }
 
     [Fact]
+    public void FlyerInAClosedRoomTakesItsFirstWaypointInsideIt()
+    {
+        AI_Flyer flyer = Flyer(new Vector3(30, 3, 30));
+        flyer.doesPatrol = true;
+        Block("West", new Vector3(26.5f, 3, 30), new Vector3(1, 8, 8));
+        Block("East", new Vector3(33.5f, 3, 30), new Vector3(1, 8, 8));
+        Block("South", new Vector3(30, 3, 26.5f), new Vector3(8, 8, 1));
+        Block("North", new Vector3(30, 3, 33.5f), new Vector3(8, 8, 1));
+        Block("Roof", new Vector3(30, 6.5f, 30), new Vector3(8, 1, 8));
+
+        Vector3 first = WaypointOtherThan(flyer, Vector3.zero);
+
+        Assert.InRange(first.x, 27, 33);
+        Assert.InRange(first.y, 0, 6);
+        Assert.InRange(first.z, 27, 33);
+    }
+
+    [Fact]
     public void FlyerHoversClearOfTheFloor()
     {
         AI_Flyer flyer = Flyer(new Vector3(0, 3, 0));

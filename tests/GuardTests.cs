@@ -192,20 +192,21 @@ public class GuardPatrolTests : SceneTest
     }
 
     [Fact]
-    public void CustomRouteFollowsNextWaypointLinks()
+    public void CustomRouteFollowsNextWaypointLinksPastAPointOutsideTheNavArea()
     {
         CharacterAIGuard guard = PatrollingGuard();
-        GameObject[] route = ExampleScene.Route(Vector3.zero, new Vector3(10, 0, 0), new Vector3(10, 0, 10));
-        GameObject second = route[1], third = route[2];
-        guard.nextWaypoint = route[0];
+        GameObject[] route = ExampleScene.Route(Vector3.zero, new Vector3(90, 0, 0), new Vector3(10, 0, 10));
+        GameObject first = route[0], third = route[2];
+        guard.nextWaypoint = first;
 
-        for (int i = 0; i < 600 && guard.nextWaypoint != third; i++) Host.Step(1f / 60);
+        RunUntil(() => guard.nextWaypoint == third);
+        RunUntil(() => guard.nextWaypoint != third);
 
-        Assert.Equal(third, guard.nextWaypoint);
-        Assert.True(Vector3.Distance(guard.transform.position, second.transform.position) < 3);
-        float toThird = Vector3.Distance(guard.transform.position, third.transform.position);
+        Assert.Equal(first, guard.nextWaypoint);
+        Assert.True(Vector3.Distance(guard.transform.position, third.transform.position) < 3);
+        float toFirst = Vector3.Distance(guard.transform.position, first.transform.position);
         Host.Run(1.5f);
-        Assert.True(Vector3.Distance(guard.transform.position, third.transform.position) < toThird - 1);
+        Assert.True(Vector3.Distance(guard.transform.position, first.transform.position) < toFirst - 1);
     }
 
     [Fact]
@@ -220,5 +221,18 @@ public class GuardPatrolTests : SceneTest
 
         Assert.Contains(near, guard.myPatrolPoints);
         Assert.DoesNotContain(far, guard.myPatrolPoints);
+    }
+
+    [Fact]
+    public void GatheringGuardWithNoPointInRangeStands()
+    {
+        CharacterAIGuard guard = PatrollingGuard();
+        guard.customPatrolRoute = false;
+        ExampleScene.Route(new Vector3(0, 0, 150));
+
+        Host.Run(1);
+
+        Assert.Null(guard.nextWaypoint);
+        Assert.Equal(Vector3.zero, guard.transform.position);
     }
 }

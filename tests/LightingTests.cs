@@ -26,7 +26,13 @@ public class LightingTests : SceneTest
     public void DayNightTurnsTheWorldAndSetsSkyboxExposureOnlyAfterUpdateFrequency()
     {
         DayNightCycleController cycle = Spawn("DayNight", Vector3.zero).AddComponent<DayNightCycleController>();
-        cycle.renderTex = Filled(32, new Color(0.4f, 0.4f, 0.4f));
+        cycle.renderTex = Filled(32, new Color());
+        cycle.lightMultiplier = 1.5f;
+        // The sun and the three lower samples, at greys 0.8, 0.3, 0.2 and 0.4.
+        cycle.renderTex.pixels[29 * 32 + 17] = new Color(0.8f, 0.8f, 0.8f);
+        cycle.renderTex.pixels[16 * 32 + 10] = new Color(0.1f, 0.3f, 0.5f);
+        cycle.renderTex.pixels[7 * 32 + 16] = new Color(0.2f, 0.2f, 0.2f);
+        cycle.renderTex.pixels[8 * 32 + 25] = new Color(0.4f, 0.4f, 0.4f);
         cycle.rotateSolarSystem = true;
         cycle.centreOfWorld = Spawn("Sun", Vector3.zero);
         cycle.rotSpeedY = 0.5f;
@@ -35,8 +41,8 @@ public class LightingTests : SceneTest
         Assert.Equal(0.5f * 15, cycle.centreOfWorld.transform.eulerAngles.y, 3);
         Assert.Equal(0, RenderSettings.skybox.GetFloat("_Exposure"));
         Host.Run(0.1f);
-        // offset 0.5 + sun 0.4 + two lower samples 0.4 each + the last sample 0.4 / 4
-        Assert.Equal(1.8f, RenderSettings.skybox.GetFloat("_Exposure"), 4);
+        // offset 0.5 + multiplier 1.5 x the mean grey 0.425
+        Assert.Equal(1.1375f, RenderSettings.skybox.GetFloat("_Exposure"), 4);
     }
 
     [Fact]

@@ -94,12 +94,16 @@ public class TowerTests : SceneTest
         generator.useFixedTowerSize = true;
         generator.floor_Rows = 3;
         generator.floor_Columns = 1;
-        generator.numFloorsToBuild = 2;
+        generator.numFloorsToBuild = 4;
 
         Build(generator);
 
         Assert.Equal(3, generator.floor_Rows);
-        Assert.Equal(6, Pieces("Room_Normal(Clone)").Count + 2);
-        Assert.Empty(Pieces("Room_JoinedBelow(Clone)"));
+        Assert.Equal(12, Pieces("Room_Normal(Clone)").Count + Pieces("Room_JoinedBelow(Clone)").Count + 2);
+        // Each upper floor has a way up from the one below.
+        for (int floor = 1; floor < 4; floor++)
+        {
+            Assert.Contains(Pieces("Room_JoinedBelow(Clone)"), room => room.position.y == floor * generator.roomHeight);
+        }
     }
 }
