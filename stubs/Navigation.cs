@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (navigation) and for LocalNavMeshBuilder, the nav area component that
 // LevelGenerator adds: only the members that the scripts in src/ call. The walkable ground is the box of
-// each LocalNavMeshBuilder; agents walk straight.
+// each LocalNavMeshBuilder; agents walk straight on the flat, keeping their height.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -76,13 +76,21 @@ namespace UnityEngine.AI
             }
         }
 
-        /// <summary>The straight distance to the destination; 0 before one is set.</summary>
+        /// <summary>The way to the destination on the flat.</summary>
+        Vector3 Way()
+        {
+            Vector3 way = m_Destination - transform.position;
+            way.y = 0;
+            return way;
+        }
+
+        /// <summary>The straight distance to the destination on the flat; 0 before one is set.</summary>
         public float remainingDistance
         {
             get
             {
                 if (!hasDestination) return 0;
-                float d = Vector3.Distance(transform.position, m_Destination);
+                float d = Way().magnitude;
                 return halted ? Mathf.Min(d, stoppingDistance) : d;
             }
         }
@@ -97,17 +105,16 @@ namespace UnityEngine.AI
             return NavMesh.CalculatePath(transform.position, targetPosition, NavMesh.AllAreas, path);
         }
 
-        /// <summary>Walks straight toward the destination, facing where it walks, and halts
-        /// stoppingDistance short of it.</summary>
+        /// <summary>Walks straight toward the destination on the flat at its own height, facing where
+        /// it walks, and halts stoppingDistance short of it.</summary>
         internal override void EngineUpdate()
         {
             if (!enabled || isStopped || !hasDestination || !isOnNavMesh) return;
-            Vector3 way = m_Destination - transform.position;
+            Vector3 way = Way();
             float left = way.magnitude - stoppingDistance, step = speed * Time.deltaTime;
             halted = left <= step;
             if (left > 0) transform.position += way.normalized * Mathf.Min(left, step);
-            Vector3 flat = new Vector3(way.x, 0, way.z);
-            if (left > 0 && flat.magnitude > 1e-3f) transform.rotation = Quaternion.LookRotation(flat);
+            if (left > 0 && way.magnitude > 1e-3f) transform.rotation = Quaternion.LookRotation(way);
         }
     }
 }

@@ -98,6 +98,10 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool useGravity = true;
         public float mass = 1;
+        // Each physics step takes drag x the step's length off the velocity, angularDrag likewise
+        // off the turning.
+        public float drag;
+        public float angularDrag = 0.05f;
         internal Vector3 force, torque, angularVelocity;
 
         // Forces act at the next physics step.
@@ -119,6 +123,8 @@ namespace UnityEngine
         {
             velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
             angularVelocity += torque / mass * dt;
+            velocity *= Mathf.Max(0, 1 - drag * dt);
+            angularVelocity *= Mathf.Max(0, 1 - angularDrag * dt);
             force = torque = Vector3.zero;
             transform.position += velocity * dt;
             float turn = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
@@ -206,7 +212,8 @@ namespace UnityEngine
             }).ToArray();
         }
 
-        /// <summary>The least overlap of the two boxes, along which axis, and on which side of b a lies.</summary>
+        /// <summary>How deep box a is in box b from b's nearer face along the axis where that is least,
+        /// which axis, and on which side of b that face lies.</summary>
         static float Overlap(Collider a, Collider b, float skin, out int axis, out float side)
         {
             Vector3 minA, maxA, minB, maxB;
@@ -216,7 +223,7 @@ namespace UnityEngine
             axis = 0;
             for (int i = 0; i < 3; i++)
             {
-                float o = Mathf.Min(maxA[i], maxB[i]) - Mathf.Max(minA[i], minB[i]) + skin;
+                float o = Mathf.Min(maxA[i] - minB[i], maxB[i] - minA[i]) + skin;
                 if (o < least)
                 {
                     least = o;

@@ -36,15 +36,18 @@ public class CrossbowerTests : SceneTest
     }
 
     [Fact]
-    public void SteeringObstacleAheadTurnsTheCrossbower()
+    public void SteeringObstacleAheadTurnsTheDampedCrossbowerAwayAndItWalksOn()
     {
         Crossbower crossbower = Crossbower();
         crossbower.transform.rotation = Quaternion.identity;
+        crossbower.rb.angularDrag = 5;
+        Vector3 start = crossbower.transform.position;
         Block("Rock", new Vector3(0, 1, 8), new Vector3(4, 4, 1)).tag = "SteeringObstacle";
 
-        Host.Run(1);
+        Host.Run(4);
 
         Assert.InRange(crossbower.transform.eulerAngles.y, 5, 180);
+        Assert.True(Vector3.Distance(start, crossbower.transform.position) > 6);
     }
 
     [Fact]

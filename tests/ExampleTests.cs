@@ -17,5 +17,6 @@ public class ExampleTests : SceneTest
         Assert.InRange(generator.floor_Columns, gm.cols_min_diff1, gm.cols_max_diff1 - 1);
         Assert.Equal(gm.desiredRooms_diff1 / (generator.floor_Rows * generator.floor_Columns), generator.numFloorsToBuild);
         Assert.True(Vector3.Distance(start, guard.transform.position) > 1);
+        Assert.Equal(0, guard.transform.position.y, 3);
     }
 }

@@ -137,6 +137,18 @@ public class ProjectileTests : SceneTest
     }
 
     [Fact]
+    public void FastBulletIntoAWallStaysOnItsOwnSide()
+    {
+        Block("Wall", new Vector3(10, 1, 0), new Vector3(1, 4, 4));
+        BulletBehaviour bullet = Bullet("Bullet", new Vector3(0, 1, 0), new Vector3(30, 0, 0));
+
+        Host.Run(1);
+
+        Assert.True(bullet.hasRicocheted);
+        Assert.True(bullet.transform.position.x < 9.5f);
+    }
+
+    [Fact]
     public void ExplosionSwitchesItsColliderOffAfterPointThreeSecondsOfGameTime()
     {
         GameObject go = Spawn("Explosion", Vector3.zero);
