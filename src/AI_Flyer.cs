@@ -489,7 +489,7 @@ public class AI_Flyer : MonoBehaviour {
     void UpdateMoveSpeedNow () {
         // Speed comes from the distance moved per frame, divided by 10 for the animator. Moving
         // 0.5 in a 1/60 second frame gives 30/10 = 3.
-        moveSpeed = (transform.position - prevPos).magnitude / Time.deltaTime / 10;
+        moveSpeed = Time.deltaTime > 0 ? (transform.position - prevPos).magnitude / Time.deltaTime / 10 : 0;
         anim.SetFloat("moveSpeed", moveSpeed);
         prevPos = transform.position;
     }

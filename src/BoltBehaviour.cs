@@ -72,7 +72,7 @@ public class BoltBehaviour : MonoBehaviour {
             GetComponent<MeshRenderer>().enabled = false;
 
             Destroy(launchLight);
-            Destroy(particleTrail);
+            particleTrail.enableEmission = false;
 
             // The 1 second delay lets the hit sound and trail particles finish before the parent
             // is removed.

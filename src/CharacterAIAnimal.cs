@@ -427,10 +427,12 @@ public class CharacterAIAnimal : MonoBehaviour {
 
 			if (hitPoints <= 0) {
 				PlayAnimCrossfade (die);
-				// Disabling the agent and collider stops movement and further bullet hits before
-				// the object is destroyed 5 seconds later.
+				// Disabling the agent, collider and this script stops movement, further bullet hits
+				// and the pending goals before the object is destroyed 5 seconds later.
 				GetComponent<NavMeshAgent>().enabled = false; //CRITICAL
 				GetComponent<CapsuleCollider>().enabled = false; //CRITICAL
+				enabled = false;
+				CancelInvoke();
 				Destroy (gameObject, 5f);
 			}
 		}

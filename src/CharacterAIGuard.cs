@@ -522,7 +522,7 @@ public class CharacterAIGuard : MonoBehaviour
 
     void UpdateMoveSpeedNow()
     {
-        moveSpeed = (transform.position - prevPos).magnitude / Time.deltaTime / 10;
+        moveSpeed = Time.deltaTime > 0 ? (transform.position - prevPos).magnitude / Time.deltaTime / 10 : 0;
         anim.SetFloat("moveSpeed", moveSpeed);
         prevPos = transform.position;
     }

@@ -22,7 +22,7 @@ public class Crossbower : MonoBehaviour
     public float verticalScanRange;
     public float gravityOffsetCurrent;
     public float gravityOffsetMax = 1200;
-    private bool hasSetStartPos = true;
+    private bool hasSetStartPos = false;
 
     void Start()
     {
@@ -47,7 +47,7 @@ public class Crossbower : MonoBehaviour
         UpdateSteering();
 
         //-----
-        moveSpeed = (transform.position - prevPos).magnitude / Time.deltaTime / 10;
+        moveSpeed = Time.deltaTime > 0 ? (transform.position - prevPos).magnitude / Time.deltaTime / 10 : 0;
         anim.SetFloat("moveSpeed", moveSpeed);
         prevPos = transform.position;
         //------

@@ -198,5 +198,7 @@ namespace UnityEngine
         {
             Host.invokes.Add(new Host.Invocation(this, methodName, time, repeatRate));
         }
+
+        public void CancelInvoke() { Host.invokes.RemoveAll(i => i.target == this); }
     }
 }

@@ -122,13 +122,19 @@ public class AnimalTests : SceneTest
     {
         CharacterAIAnimal animal = Animal(new Vector3(0, 1, -60));
         animal.hitPoints = 10;
+        // Shot while it idles at its wander point, its next goal still due.
+        Host.Run(1.5f);
         Bullet("Bullet(Clone)", new Vector3(0, 1, -3), new Vector3(0, 0, 20));
 
         Host.Run(0.2f);
         Assert.False(animal.GetComponent<NavMeshAgent>().enabled);
         Assert.False(animal.GetComponent<CapsuleCollider>().enabled);
+        Vector3 destination = animal.GetComponent<NavMeshAgent>().destination;
         Host.Run(4.7f);
         Assert.True(animal != null);
+        // The corpse plays no clip after its die clip and sets its agent no new goal.
+        Assert.False(animal.GetComponent<Animation>().isPlaying);
+        Assert.Equal(destination, animal.GetComponent<NavMeshAgent>().destination);
         Host.Run(0.5f);
         Assert.True(animal == null);
     }

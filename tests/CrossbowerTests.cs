@@ -3,11 +3,12 @@ using Xunit;
 
 public class CrossbowerTests : SceneTest
 {
-    /// <summary>A crossbower standing on a floor, after its Start has picked a heading.</summary>
+    /// <summary>A crossbower spawned above a floor, after its Start has picked a heading and its first
+    /// LateUpdate has set it on the floor.</summary>
     static Crossbower Crossbower()
     {
         Block("Floor", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200));
-        GameObject go = Spawn("Crossbower", new Vector3(0, 1, 0));
+        GameObject go = Spawn("Crossbower", new Vector3(0, 5, 0));
         go.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
         go.AddComponent<Rigidbody>();
         go.AddComponent<Animator>();
@@ -26,6 +27,7 @@ public class CrossbowerTests : SceneTest
 
         Host.Run(1);
 
+        Assert.Equal(1, start.y, 2);
         Assert.NotEqual(0, heading.eulerAngles.y);
         Assert.Equal(heading.eulerAngles.y, crossbower.transform.eulerAngles.y, 2);
         Assert.Equal(2, Vector3.Distance(start, crossbower.transform.position), 1);
