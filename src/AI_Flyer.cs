@@ -473,7 +473,7 @@ public class AI_Flyer : MonoBehaviour {
             isAlive = false;
 
             //Instantiate the ragdoll so there is some clump of body hanging around
-            GameObject r = Instantiate(ragdollObject, transform.position, transform.rotation) as GameObject;
+            GameObject r = Instantiate(ragdollObject, transform.position, transform.rotation);
             // Forces are applied to the first child rigidbody only, and relative to the ragdoll's
             // own orientation.
             r.GetComponentInChildren<Rigidbody>().AddRelativeForce(Vector3.back * 30000);
@@ -548,7 +548,7 @@ public class AI_Flyer : MonoBehaviour {
             // The spawn point is raised 1.2 and pushed launchPosOffset toward the target so the
             // projectile clears the drone's own body.
             projectileSpawnPosition = transform.position + (Vector3.up * 1.2f) + ((target.position - transform.position).normalized * launchPosOffset);
-            GameObject r = Instantiate(projectile, projectileSpawnPosition, transform.rotation) as GameObject;
+            GameObject r = Instantiate(projectile, projectileSpawnPosition, transform.rotation);
 
             // Multiplying by 1/fixedDeltaTime makes the one-off force work like an impulse of
             // launchForce. The aim is raised by distance/heightAimOffsetFactor to allow for drop,

@@ -6,7 +6,7 @@ public class Audio_AmbiencePlayer : MonoBehaviour
     void Start()
     {
         // The argument is a delay in samples. At a 44100 Hz output this is about one second.
-        GetComponent<AudioSource>().Play((ulong)44100);
+        GetComponent<AudioSource>().Play(44100);
     }
 
     // Update is called once per frame

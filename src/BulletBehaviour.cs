@@ -78,7 +78,7 @@ public class BulletBehaviour : MonoBehaviour
             }
 
             //Instantiate the impact with inverse rotation for the acurate ricochet alignment we have now
-            GameObject r = Instantiate(ricochet, transform.position, Quaternion.Inverse(transform.rotation)) as GameObject;
+            GameObject r = Instantiate(ricochet, transform.position, Quaternion.Inverse(transform.rotation));
             Destroy(r, 1f);
 
             hasRicocheted = true;
