@@ -92,7 +92,6 @@ public void UpdateSteering()
     {
         RaycastHit hit;
         Physics.Raycast(transform.position + new Vector3(0, 0.1f, 0), Vector3.down, out hit, 20);
-        Vector3 hitPoint = hit.point;
         float tempVar = Vector3.Dot(transform.forward, hit.normal) * -1;
         if (tempVar < 0) { tempVar /= 3; }
 

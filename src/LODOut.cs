@@ -34,9 +34,8 @@ public class LODOut : MonoBehaviour {
 		player = GameObject.FindGameObjectWithTag("Player");
 
 		//Recursively get children
-		Transform objectTrans = transform;
 		// Collected once here, so objects tagged or added later are never toggled.
-		GetChildrenWithLodTag(objectTrans, "LODOut");
+		GetChildrenWithLodTag(transform, "LODOut");
 	}//END START
 
 

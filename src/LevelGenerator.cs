@@ -104,10 +104,9 @@ public class LevelGenerator : MonoBehaviour {
 	void GenerateLevel(){
 		LevelObjectsFolder = GameObject.Find("LevelObjectsFolder");
 		if(LevelObjectsFolder == null){
-			GameObject LevelObjectsFolder_Instance = new GameObject();
-			LevelObjectsFolder_Instance.name = "LevelObjectsFolder";
-			LevelObjectsFolder_Instance.transform.parent = transform;
-			LevelObjectsFolder = LevelObjectsFolder_Instance;
+			LevelObjectsFolder = new GameObject();
+			LevelObjectsFolder.name = "LevelObjectsFolder";
+			LevelObjectsFolder.transform.parent = transform;
 		}
 
 
@@ -253,21 +252,19 @@ public class LevelGenerator : MonoBehaviour {
 	void BakeNavMesh(){
 		NavMeshFolder = GameObject.Find("NavMeshFolder");
 		if(NavMeshFolder == null){
-			GameObject NavMeshFolder_Instance = new GameObject();
-			NavMeshFolder_Instance.name = "NavMeshFolder";
-			NavMeshFolder_Instance.transform.parent = transform;
-			NavMeshFolder = NavMeshFolder_Instance;
+			NavMeshFolder = new GameObject();
+			NavMeshFolder.name = "NavMeshFolder";
+			NavMeshFolder.transform.parent = transform;
 		}
 
 		//CREATE NAVMESH SURFACE
 		GameObject NavMeshObject = new GameObject();
 		NavMeshObject.name = "NavAreaObject";
 		NavMeshObject.transform.parent = NavMeshFolder.transform;
-		GameObject myNavMeshObject = NavMeshObject;
 
 		//add components
-		myNavMeshObject.gameObject.AddComponent<LocalNavMeshBuilder>();
-		var navmeshScript = myNavMeshObject.GetComponent<LocalNavMeshBuilder>();
+		NavMeshObject.AddComponent<LocalNavMeshBuilder>();
+		var navmeshScript = NavMeshObject.GetComponent<LocalNavMeshBuilder>();
 		// For example, 16 * 2 rows + 2 = 34.
 		navmeshScript.m_Size.x = (roomWidth * floor_Rows) + navAreaPadding;
 		navmeshScript.m_Size.y = (numFloorsToBuild * roomHeight) + navAreaPadding;
