@@ -473,11 +473,11 @@ public class AI_Flyer : MonoBehaviour {
             isAlive = false;
 
             //Instantiate the ragdoll so there is some clump of body hanging around
-            GameObject r = Instantiate(ragdollObject, transform.position, transform.rotation);
+            GameObject ragdoll = Instantiate(ragdollObject, transform.position, transform.rotation);
             // Forces are applied to the first child rigidbody only, and relative to the ragdoll's
             // own orientation.
-            r.GetComponentInChildren<Rigidbody>().AddRelativeForce(Vector3.back * 30000);
-            r.GetComponentInChildren<Rigidbody>().AddRelativeForce(Vector3.up * 15000);
+            ragdoll.GetComponentInChildren<Rigidbody>().AddRelativeForce(Vector3.back * 30000);
+            ragdoll.GetComponentInChildren<Rigidbody>().AddRelativeForce(Vector3.up * 15000);
 
 
             GameObject.Destroy(gameObject);
@@ -548,18 +548,18 @@ public class AI_Flyer : MonoBehaviour {
             // The spawn point is raised 1.2 and pushed launchPosOffset toward the target so the
             // projectile clears the drone's own body.
             projectileSpawnPosition = transform.position + (Vector3.up * 1.2f) + ((target.position - transform.position).normalized * launchPosOffset);
-            GameObject r = Instantiate(projectile, projectileSpawnPosition, transform.rotation);
+            GameObject proj = Instantiate(projectile, projectileSpawnPosition, transform.rotation);
 
             // Multiplying by 1/fixedDeltaTime makes the one-off force work like an impulse of
             // launchForce. The aim is raised by distance/heightAimOffsetFactor to allow for drop,
             // so 16 away with factor 8 aims 2 higher.
-            r.GetComponentInChildren<Rigidbody>().AddForce(((target.position + (Vector3.up * (distanceToPlayer / heightAimOffsetFactor))) - projectileSpawnPosition).normalized * launchForce * (1/Time.fixedDeltaTime));
+            proj.GetComponentInChildren<Rigidbody>().AddForce(((target.position + (Vector3.up * (distanceToPlayer / heightAimOffsetFactor))) - projectileSpawnPosition).normalized * launchForce * (1/Time.fixedDeltaTime));
 
             if (addRotationForce) {
                 // Random torque centred on zero, within ±half of each maximum.
-                r.GetComponentInChildren<Rigidbody>().AddRelativeTorque(transform.forward * (UnityEngine.Random.Range(0f, projRotMax_Clockwise) - (projRotMax_Clockwise/2f)));
+                proj.GetComponentInChildren<Rigidbody>().AddRelativeTorque(transform.forward * (UnityEngine.Random.Range(0f, projRotMax_Clockwise) - (projRotMax_Clockwise/2f)));
                 //BELOW DOES A BACKFLIP
-                r.GetComponentInChildren<Rigidbody>().AddRelativeTorque(transform.right * (UnityEngine.Random.Range(0f, projRotMax_Forwards) - (projRotMax_Forwards/2f)));
+                proj.GetComponentInChildren<Rigidbody>().AddRelativeTorque(transform.right * (UnityEngine.Random.Range(0f, projRotMax_Forwards) - (projRotMax_Forwards/2f)));
             }
 
             //Play taunt sound on launch for the shot fired effect

@@ -78,8 +78,8 @@ public class BulletBehaviour : MonoBehaviour
             }
 
             //Instantiate the impact with inverse rotation for the acurate ricochet alignment we have now
-            GameObject r = Instantiate(ricochet, transform.position, Quaternion.Inverse(transform.rotation));
-            Destroy(r, 1f);
+            GameObject impact = Instantiate(ricochet, transform.position, Quaternion.Inverse(transform.rotation));
+            Destroy(impact, 1f);
 
             hasRicocheted = true;
 

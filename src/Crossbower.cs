@@ -92,10 +92,10 @@ public void UpdateSteering()
     {
         RaycastHit hit;
         Physics.Raycast(transform.position + new Vector3(0, 0.1f, 0), Vector3.down, out hit, 20);
-        float tempVar = Vector3.Dot(transform.forward, hit.normal) * -1;
-        if (tempVar < 0) { tempVar /= 3; }
+        float uphillFactor = Vector3.Dot(transform.forward, hit.normal) * -1;
+        if (uphillFactor < 0) { uphillFactor /= 3; }
 
-        gravityOffsetCurrent = gravityOffsetMax * tempVar;
+        gravityOffsetCurrent = gravityOffsetMax * uphillFactor;
         rb.AddRelativeForce(new Vector3(0, gravityOffsetCurrent *Time.deltaTime, 0));
     }
 

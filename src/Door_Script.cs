@@ -113,10 +113,10 @@ public class Door_Script : MonoBehaviour
     {
         //this works by calculating the angle between the door and the player.
 
-        Vector3 TheAngle = startPosition.InverseTransformPoint(player.transform.position);//take note of this as it can come in handy
+        Vector3 playerLocalPos = startPosition.InverseTransformPoint(player.transform.position);//take note of this as it can come in handy
 
         //The following converts the vector3 into an angle (Radians to degrees) - Eg: Up is 180, Down is 0, Left is -90, Right is 90
-        playerApproachAngle = Mathf.Atan2(TheAngle.x, TheAngle.z) * Mathf.Rad2Deg;
+        playerApproachAngle = Mathf.Atan2(playerLocalPos.x, playerLocalPos.z) * Mathf.Rad2Deg;
 
         //We then add 180 to the angle to get it between 0 and 360
         playerApproachAngle = playerApproachAngle + 180;
