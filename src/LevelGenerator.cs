@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds the tower one floor at a time. Cell (r, C) sits at x = r * 16, z = C * 16, and floor n
-/// sits at y = n * roomHeight. Each cell gets a room, plus edge walls or, on the top floor, fences.
+/// Builds the tower one floor at a time. Cell (r, C) sits at x = r * roomWidth, z = C * roomWidth, and
+/// floor n sits at y = n * roomHeight. Each cell gets a room, plus edge walls or, on the top floor, fences.
 /// </summary>
 public class LevelGenerator : MonoBehaviour {
 
@@ -120,14 +120,14 @@ public class LevelGenerator : MonoBehaviour {
 					// cell of floor 0 and the goal room only the first cell of the top floor.
 					if(floor_current == 0 && starterRoomPlaced == false){
 					
-						GameObject newRoom_Starter = Instantiate(rooms_Starter[Random.Range(0, rooms_Starter.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+						GameObject newRoom_Starter = Instantiate(rooms_Starter[Random.Range(0, rooms_Starter.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 						newRoom_Starter.transform.parent = LevelObjectsFolder.transform;
 						starterRoomPlaced = true;
 						roomsBuilt++;
 					}//ENDIF need starter room
 					else if(floor_current == numFloorsToBuild -1 && goalRoomPlaced == false){
 					
-						GameObject newRoom_Goal = Instantiate(goalRooms[Random.Range(0, goalRooms.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+						GameObject newRoom_Goal = Instantiate(goalRooms[Random.Range(0, goalRooms.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 						newRoom_Goal.transform.parent = LevelObjectsFolder.transform;
 						goalRoomPlaced = true;
 						roomsBuilt++;
@@ -156,14 +156,14 @@ public class LevelGenerator : MonoBehaviour {
 						//if above floor 0 and joinedBelow quota not met, maybe place a CONNECTED room
 						if(floor_current > 0 && joinedToBelow_Done < joinedToBelow_Quota && Random.Range(0, 100) < chanceOfJoinerRoom){
 
-							GameObject newRoom_joined = Instantiate(rooms_JoinedBelow[Random.Range(0, rooms_JoinedBelow.Length)], new Vector3((xPosOffset + (r * 16)), (floor_current * roomHeight), (zPosOffset + (C * 16))), Quaternion.Euler(rot));
+							GameObject newRoom_joined = Instantiate(rooms_JoinedBelow[Random.Range(0, rooms_JoinedBelow.Length)], new Vector3((xPosOffset + (r * roomWidth)), (floor_current * roomHeight), (zPosOffset + (C * roomWidth))), Quaternion.Euler(rot));
 							newRoom_joined.transform.parent = LevelObjectsFolder.transform;
 							joinedToBelow_Done++;
 							chanceOfJoinerRoom = 0;
 
 						}//END IF spawn CONNECTED
 						else{
-							GameObject newRoom_Normal = Instantiate(rooms_Normal[Random.Range(0, rooms_Normal.Length)], new Vector3((xPosOffset + (r * 16)), (floor_current * roomHeight), (zPosOffset + (C * 16))), Quaternion.Euler(rot));
+							GameObject newRoom_Normal = Instantiate(rooms_Normal[Random.Range(0, rooms_Normal.Length)], new Vector3((xPosOffset + (r * roomWidth)), (floor_current * roomHeight), (zPosOffset + (C * roomWidth))), Quaternion.Euler(rot));
 							newRoom_Normal.transform.parent = LevelObjectsFolder.transform;
 
 						}//END Else spawn NORMAL
@@ -179,25 +179,25 @@ public class LevelGenerator : MonoBehaviour {
 					if(floor_current != numFloorsToBuild - 1){
 						//if far left edge, get wall
 						if(r == 0){
-							GameObject newWall = Instantiate(walls_West[Random.Range(0, walls_West.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_West[Random.Range(0, walls_West.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 							
 						}
 						//if far right edge, get wall
 						if(r == floor_Rows -1){
-							GameObject newWall = Instantiate(walls_East[Random.Range(0, walls_East.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_East[Random.Range(0, walls_East.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 							
 						}
 						//if top edge, get wall
 						if(C == floor_Columns -1){
-							GameObject newWall = Instantiate(walls_North[Random.Range(0, walls_North.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_North[Random.Range(0, walls_North.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 							
 						}
 						//if far south edge, get wall
 						if(C == 0){
-							GameObject newWall = Instantiate(walls_South[Random.Range(0, walls_South.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_South[Random.Range(0, walls_South.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 						}
 					}//END if not last floor
@@ -207,25 +207,25 @@ public class LevelGenerator : MonoBehaviour {
 					if(floor_current == numFloorsToBuild - 1){
 						//if far left edge, get wall
 						if(r == 0){
-							GameObject newWall = Instantiate(walls_Fences_West[Random.Range(0, walls_Fences_West.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_Fences_West[Random.Range(0, walls_Fences_West.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 							
 						}
 						//if far right edge, get wall
 						if(r == floor_Rows -1){
-							GameObject newWall = Instantiate(walls_Fences_East[Random.Range(0, walls_Fences_East.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_Fences_East[Random.Range(0, walls_Fences_East.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 							
 						}
 						//if top edge, get wall
 						if(C == floor_Columns -1){
-							GameObject newWall = Instantiate(walls_Fences_North[Random.Range(0, walls_Fences_North.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_Fences_North[Random.Range(0, walls_Fences_North.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 							
 						}
 						//if far south edge, get wall
 						if(C == 0){
-							GameObject newWall = Instantiate(walls_Fences_South[Random.Range(0, walls_Fences_South.Length)], new Vector3((r * 16), (floor_current * roomHeight), (C * 16)), Quaternion.identity);
+							GameObject newWall = Instantiate(walls_Fences_South[Random.Range(0, walls_Fences_South.Length)], new Vector3((r * roomWidth), (floor_current * roomHeight), (C * roomWidth)), Quaternion.identity);
 							newWall.transform.parent = LevelObjectsFolder.transform;
 						}
 					}//END if is last floor, add fences
