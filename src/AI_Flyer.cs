@@ -350,13 +350,13 @@ public class AI_Flyer : MonoBehaviour {
             transform.LookAt(LookAtThis);
             
             // The force grows with distance and is not clamped, so far waypoints pull hard.
-            Vector3 temp = ((nextWaypointPos - transform.position) * (Time.deltaTime * patrolMoveForce));
+            Vector3 patrolForce = ((nextWaypointPos - transform.position) * (Time.deltaTime * patrolMoveForce));
 
             // The NaN guard keeps the rigidbody from being corrupted by a bad force.
-            if (!float.IsNaN(temp.x) && !float.IsNaN(temp.y) && !float.IsNaN(temp.z)) {
-                rb.AddForce(temp);                
+            if (!float.IsNaN(patrolForce.x) && !float.IsNaN(patrolForce.y) && !float.IsNaN(patrolForce.z)) {
+                rb.AddForce(patrolForce);                
             } else {
-                Debug.Log("Caught NaN on a Drone move Vector3 force: " + temp);
+                Debug.Log("Caught NaN on a Drone move Vector3 force: " + patrolForce);
             }       
 
 
