@@ -57,8 +57,6 @@ public class DayNightCycleController : MonoBehaviour
         renderTex2D.ReadPixels(new Rect(0, 0, renderTex.width, renderTex.height), 0, 0);
         renderTex2D.Apply();
 
-        // Return all pixel values for render texture
-        Color[] pix = renderTex2D.GetPixels();
         // Allusion to the "sun" using the render texture to decide brightness
         Color sunPixel = renderTex2D.GetPixel(17, 29);
         Color bottomLeftCornerPixel = renderTex2D.GetPixel(10, 16);

@@ -111,7 +111,6 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
         /// <summary>Coordinates outside the texture wrap round.</summary>
         public Color GetPixel(int x, int y)
