@@ -60,9 +60,7 @@ public class Crossbower : MonoBehaviour
             RaycastHit hit;
             Physics.Raycast(transform.position + new Vector3(0,500,2), Vector3.down, out hit, 2000);
 
-            Vector3 newPos = hit.point;
-
-            transform.position = newPos + new Vector3(0,1,0);
+            transform.position = hit.point + new Vector3(0,1,0);
 
             hasSetStartPos = true;
         }
