@@ -513,8 +513,8 @@ public class CharacterAIGuard : MonoBehaviour
             ragdoll.transform.parent = gameObject.transform.parent.transform;
             Vector3 distanceVector = transform.position - sourcePosition;
             float distanceMag = distanceVector.magnitude;
-            float sizeOffset = Mathf.Max(0, 8 - distanceMag);
-            ragdoll.GetComponentInChildren<Rigidbody>().AddForce(distanceVector.normalized * force * sizeOffset);
+            float forceFalloff = Mathf.Max(0, 8 - distanceMag);
+            ragdoll.GetComponentInChildren<Rigidbody>().AddForce(distanceVector.normalized * force * forceFalloff);
 
             Destroy(gameObject);
         }
